@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Trigger point that passes moving prey on to nextPoint.
+/// </summary>
+public class DestinationSetter : MonoBehaviour
+{
+	public GameObject nextPoint;
+
+	void Start ()
+	{}
+
+	void Update ()
+	{}
+
+	private void OnTriggerEnter (Collider collision)
+	{ 	
+		// Idle prey and prey with a disabled agent are not redirected.
+		if (collision.GetComponent<Collider> ().gameObject.tag == "eat" &&!collision.GetComponent<Collider> ().gameObject.GetComponent<Animator> ().GetBool ("isIdle")) {
+			if (collision.GetComponent<Collider> ().gameObject.GetComponent<NavMeshAgent>().enabled)
+			{
+				collision.GetComponent<Collider> ().gameObject.GetComponent<NavMeshAgent> ().SetDestination (nextPoint.transform.position);
+			}
+		
+		}
+	}
+}
