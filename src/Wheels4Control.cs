@@ -490,6 +490,9 @@ public class Wheels4Control : MonoBehaviour
 		
 		public void LevelComplete ()
 		{
+				isLevelFailOrComplete = true;
+				isLevelFinished = true;
+				SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.NONE, GameManager.GameState.CAMERAROTATION);
 		}
 
 	public void PlayerMovementNew ()
