@@ -106,7 +106,7 @@ public abstract class SceneTest
 	/// </summary>
 	protected static Camera MainCamera (Transform target = null)
 	{
-		GameObject o = Make ("Main Camera", "MainCamera", new Vector3 (0, 30, -20));
+		GameObject o = Make ("Main Camera", "MainCamera", new Vector3 (0, 30, -10));
 		o.transform.LookAt (Make ("Look", "Untagged", new Vector3 (0, 0, 10)).transform);
 		Camera camera = o.AddComponent<Camera> ();
 		camera.fieldOfView = 70;
