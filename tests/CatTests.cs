@@ -149,7 +149,9 @@ public class CatTests : SceneTest
 		Assert.True (cat.GetComponent<Rigidbody> ().isKinematic);
 		Assert.False (camera.GetComponent<SmoothFollow> ().enabled);
 		Assert.True (Flag (cat, "Win"));
-		Run (5.1f);
+		Run (4.8f);
+		Assert.Equal (GameManager.GameState.CAMERAROTATION, Game.GetCurrentGameState ());
+		Run (0.3f);
 		Assert.Equal (GameManager.GameState.LEVELCOMPLETE, Game.GetCurrentGameState ());
 	}
 
@@ -254,9 +256,10 @@ public class CatTests : SceneTest
 		Vector3 velocity = cat.GetComponent<Rigidbody> ().velocity;
 		Assert.True (velocity.y > 0 && velocity.z < 0);
 		cat.GetComponent<Rigidbody> ().isKinematic = true;
+		Run (1.3f);
 		Tap (new Vector3 (6, 0, 10));
 		Assert.False (Flag (cat, "Run"));
-		Run (1.5f);
+		Run (0.2f);
 		Assert.True (Flag (cat, "Idle"));
 		Tap (new Vector3 (6, 0, 10));
 		Assert.True (Flag (cat, "Run"));

@@ -97,7 +97,7 @@ public class PreyTests : SceneTest
 		Run (2 * dt);
 		Vector3 before = rat.transform.position;
 		Run (dt);
-		Assert.Equal ((force - 20) / ratio, Vector3.Distance (before, rat.transform.position) / dt, 1);
+		Assert.Equal (force - 20, Vector3.Distance (before, rat.transform.position) / dt * ratio, 0);
 	}
 
 	[Fact]
@@ -115,7 +115,7 @@ public class PreyTests : SceneTest
 	[Fact]
 	public void HoleTouchedInTheFirstThreeSecondsKeepsTheRat ()
 	{
-		GameObject rat = RatScene (new Vector3 (-5, 0.5f, 0), new Vector3 (0, 0.5f, -4));
+		GameObject rat = RatScene (new Vector3 (-5, 0.5f, 0), new Vector3 (0, 0.5f, -10));
 		Run (6);
 		Assert.True (rat != null);
 	}

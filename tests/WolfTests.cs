@@ -50,7 +50,7 @@ public class WolfTests : SceneTest
 	[InlineData (0.5f, 0, true, true)]
 	[InlineData (0, 0, false, false)]
 	[InlineData (0, -0.2f, true, false)]
-	[InlineData (0, -0.5f, true, true)]
+	[InlineData (0, -0.3f, true, true)]
 	public void JoystickBandsChooseRunOrIdle (float x, float y, bool runs, bool runSound)
 	{
 		WolfScene ();
@@ -87,7 +87,7 @@ public class WolfTests : SceneTest
 		Assert.False (Flag (wolf, "IsRightTurn"));
 		Assert.True (Flag (wolf, "IsRun"));
 		EngineHost.Release ();
-		Run (dt);
+		Run (0.5f);
 		Stick (0.8f, 0.5f);
 		Run (dt);
 		Assert.False (Flag (wolf, "IsRightTurn"));
@@ -285,7 +285,9 @@ public class WolfTests : SceneTest
 		Assert.Equal (RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ, body.constraints);
 		control.setGravity ();
 		Assert.True (body.useGravity);
-		Run (2.05f);
+		Run (1.9f);
+		Assert.True (body.useGravity);
+		Run (0.15f);
 		Assert.False (body.useGravity);
 		body.velocity = Vector3.zero;
 		wolf.SendMessage ("ApplyForceJump");
