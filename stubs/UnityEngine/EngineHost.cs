@@ -49,7 +49,7 @@ namespace UnityEngine
 			tapPending = false;
 			foreach (MonoBehaviour script in Scripts ().Where (s => !s.started))
 			{
-				if (script.isLive && !script.started)
+				if (script.isLive)
 				{
 					script.started = true;
 					script.Call ("Start", null);
