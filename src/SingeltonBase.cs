@@ -5,13 +5,8 @@ using UnityEngine;
 /// </summary>
 public class SingeltonBase<T> : NonPersistantSingeltonBase<T> where T : MonoBehaviour
 {
-	public static new T Instance
+	void Awake ()
 	{
-		get
-		{
-			T instance = NonPersistantSingeltonBase<T>.Instance;
-			DontDestroyOnLoad (instance.gameObject);
-			return instance;
-		}
+		DontDestroyOnLoad (gameObject);
 	}
 }
