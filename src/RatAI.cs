@@ -126,6 +126,12 @@ public class RatAI : MonoBehaviour
             // Movement of the rat...
             if (ActualPath) {
                 if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() == GameManager.GameState.GAMEPLAY) {
+                    // Back in gameplay after a pause, the body is released and the run resumes.
+                    if (rb.isKinematic) {
+                        rb.isKinematic = false;
+                        ratAnim.SetBool(runBoolHash, true);
+                        ratAnim.SetBool(idleBoolHash, false);
+                    }
                     if (ratAnim.GetBool(runBoolHash))
                     {
                         MoveJetSki();

@@ -146,6 +146,10 @@ public class PreyTests : SceneTest
 		Run (1);
 		Assert.True (Flag (fleeing, "IsIdle"));
 		Assert.Equal (fleeingAt, fleeing.transform.position);
+		Game.ChangeState (GameManager.GameState.GAMEPLAY);
+		Vector3 runnerAt = runner.transform.position;
+		Run (2 * dt);
+		Assert.True (Flag (runner, "IsRun") && runner.transform.position.z > runnerAt.z, "runs its path again");
 	}
 
 	[Fact]
