@@ -44,6 +44,11 @@ public class NavigateAgent : MonoBehaviour
 
 	private bool CollisionDetect = false;
 
+	// A tap is down for one frame only; one made on a frame without a physics step waits here for
+	// the next step.
+	private bool isTapPending;
+	private bool hasPhysicsStepped;
+
 	private GameObject particleSpritePosition;
 	private Rigidbody playerRigidBody;
 
@@ -232,6 +237,9 @@ public class NavigateAgent : MonoBehaviour
 
 	void FixedUpdate ()
 	{
+		bool isTapped = Input.GetMouseButtonDown (0) || isTapPending;
+		isTapPending = false;
+		hasPhysicsStepped = true;
 
 		if (Variables.isGamePaused)
 		{
@@ -246,7 +254,7 @@ public class NavigateAgent : MonoBehaviour
 				return; // cat will be immoable
 
 			// touch input
-			if (Input.GetMouseButtonDown (0) && Variables.canPlayerMove)
+			if (isTapped && Variables.canPlayerMove)
 			{
 				RaycastHit hit;
 				Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
@@ -359,7 +367,7 @@ public class NavigateAgent : MonoBehaviour
 			}
 		}
 
-		if (iscalloutactive && Input.GetMouseButtonDown (0))
+		if (iscalloutactive && isTapped)
 		{
 			if (this.CallOut)
 			{
@@ -694,6 +702,13 @@ public class NavigateAgent : MonoBehaviour
 				}
 			}
 		}
+	}
+
+	void Update ()
+	{
+		if (Input.GetMouseButtonDown (0) && !hasPhysicsStepped)
+			isTapPending = true;
+		hasPhysicsStepped = false;
 	}
 
 	void RecoverFromMouseTrapHit ()

@@ -71,6 +71,11 @@ public class CatTests : SceneTest
 		Run (1);
 		Assert.Equal (12, agent.speed, 1);
 		Assert.True (Vector3.Angle (cat.transform.forward, creature.transform.position - cat.transform.position) < 1);
+
+		EngineHost.Tap (EngineHost.ScreenPoint (ground));
+		EngineHost.Step (dt, false);
+		Run (dt);
+		Assert.Equal (8, agent.speed);
 	}
 
 	[Theory]

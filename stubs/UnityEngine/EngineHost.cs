@@ -37,10 +37,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// One frame: Start for scripts not yet started, FixedUpdate, physics, Update, due Invokes,
-		/// LateUpdate, due Destroys.
+		/// One frame: Start for scripts not yet started, FixedUpdate and physics (unless the frame has
+		/// no physics step), Update, due Invokes, LateUpdate, due Destroys.
 		/// </summary>
-		public static void Step (float deltaTime)
+		public static void Step (float deltaTime, bool physicsStep = true)
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
@@ -55,8 +55,11 @@ namespace UnityEngine
 					script.Call ("Start", null);
 				}
 			}
-			Send ("FixedUpdate");
-			Physics.Step (deltaTime);
+			if (physicsStep)
+			{
+				Send ("FixedUpdate");
+				Physics.Step (deltaTime);
+			}
 			Send ("Update");
 			foreach (Invocation due in invokes.Where (i => i.due <= Time.time).OrderBy (i => i.due).ToList ())
 			{
