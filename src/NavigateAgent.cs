@@ -606,7 +606,7 @@ public class NavigateAgent : MonoBehaviour
 				}
 			}
 			// If cat collides and encounters a Mouse Trap
-			if (collisionInfo.gameObject.CompareTag ("MouseTrap"))
+			else if (collisionInfo.gameObject.CompareTag ("MouseTrap"))
 			{
 				// need to recover from this hit.. first
 				isMouseTrapHit = true;
