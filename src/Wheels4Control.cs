@@ -516,9 +516,9 @@ public class Wheels4Control : MonoBehaviour
 
 				if (UserPrefs.accelerometerFactor == 2 && !Constants.isWhip) {
 					// Joystick y is tested in bands, in order. The near-zero band covers -0.1 to
-					// 0.1, where horizontal input alone runs and turns in place, and no input goes
+					// 0.01, where horizontal input alone runs and turns in place, and no input goes
 					// idle.
-					if (joyStick.position.y >= -0.1 && joyStick.position.y < 0.1) {
+					if (joyStick.position.y >= -0.1 && joyStick.position.y <= 0.01) {
 						if (joyStick.position.x > 0.01f || joyStick.position.x < -0.01f) {
 							if (SingeltonBase<GameManager>.Instance.GetSoundState () != GameManager.SoundState.RUNSOUND) {
 								SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.RUNSOUND);

@@ -44,6 +44,9 @@ public class WolfTests : SceneTest
 		Assert.Equal (25.6f, Speed (), 1);
 		Assert.Equal (270, wolf.transform.eulerAngles.y, 1);
 		Assert.True (Flag (wolf, "IsRun") && !Flag (wolf, "IsIdle"));
+		Stick (0, 0.015f);
+		Run (dt);
+		Assert.True (Flag (wolf, "IsWalk") && !Flag (wolf, "IsRun"), "a slight push walks");
 	}
 
 	[Theory]
