@@ -207,7 +207,8 @@ public class Wheels4Control : MonoBehaviour
 			// Outside GAMEPLAY the joystick is switched off and the animator forced to idle on
 			// every frame. This means no move state can persist through pauses or menus.
 			if (UserPrefs.accelerometerFactor == 2 && SingeltonBase<GameManager>.Instance.GetCurrentGameState () != GameManager.GameState.GAMEPLAY) {
-				joyStick.enableJoyStick = false;
+				if (joyStick != null)
+					joyStick.enableJoyStick = false;
 				setIdle ();
 			} else if (UserPrefs.accelerometerFactor == 2&&joyStick!=null) {
 				joyStick.enableJoyStick = true;

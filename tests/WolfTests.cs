@@ -10,7 +10,7 @@ public class WolfTests : SceneTest
 	private Camera camera;
 	private GameObject emptyBody;
 
-	private void WolfScene (RuntimePlatform platform = RuntimePlatform.Android)
+	private void WolfScene (RuntimePlatform platform = RuntimePlatform.Android, bool physicsStep = true)
 	{
 		EngineHost.SetPlatform (platform);
 		emptyBody = Make ("EmptyBody", "Untagged", new Vector3 (0, 0, 5));
@@ -22,7 +22,7 @@ public class WolfTests : SceneTest
 		Make ("twinklePosition", "Untagged", new Vector3 (0, 2, 0), 0, wolf);
 		control = wolf.AddComponent<Wheels4Control> ();
 		camera = MainCamera (wolf.transform);
-		Run (dt);
+		EngineHost.Step (dt, physicsStep);
 	}
 
 	/// <summary>
@@ -329,5 +329,14 @@ public class WolfTests : SceneTest
 		Game.ChangeState (GameManager.GameState.GAMEPLAY);
 		Run (5);
 		Assert.Equal (GameManager.GameState.GAMEPLAY, Game.GetCurrentGameState ());
+	}
+
+	[Fact]
+	public void OutsideGameplayTheWolfIdlesBeforeItFindsTheJoystick ()
+	{
+		WolfScene (physicsStep: false);
+		Game.ChangeState (GameManager.GameState.MISSIONDESCRIPTION);
+		EngineHost.Step (dt, false);
+		Assert.True (Flag (wolf, "IsIdle"));
 	}
 }
