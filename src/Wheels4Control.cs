@@ -906,12 +906,13 @@ public class Wheels4Control : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Gravity stays on for 2 s, then is switched off. Each call queues its own reset, so
-		/// overlapping calls can turn gravity off before the latest 2 s have passed.
+		/// Gravity stays on for 2 s, then is switched off. A new call drops the reset still
+		/// queued, so gravity stays on until 2 s after the latest call.
 		/// </summary>
 		public void setGravity ()
 		{
 				GetComponent<Rigidbody>().useGravity = true;
+				CancelInvoke ("resetGravity");
 				Invoke ("resetGravity", 2f);
 		}
 		

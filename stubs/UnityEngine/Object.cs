@@ -353,6 +353,11 @@ namespace UnityEngine
 			EngineHost.invokes.RemoveAll (i => i.target == this);
 		}
 
+		public void CancelInvoke (string methodName)
+		{
+			EngineHost.invokes.RemoveAll (i => i.target == this && i.methodName == methodName);
+		}
+
 		internal void DoAwake ()
 		{
 			if (awoken)
