@@ -17,14 +17,14 @@ public class NavigateAnimals : MonoBehaviour
 	{
 		chkAttack = false;
 		// Waypoints are the children of wayPoint, in hierarchy order, without the parent; with no
-		// children the list is empty and MoveJetSki throws.
+		// children the list is empty and MoveAlongWaypoints throws.
 		CopyTranformsPoints (wayPoint);
 		currentWaypoint = 0;
 	}
 
 	void Update ()
 	{		
-		MoveJetSki ();
+		MoveAlongWaypoints ();
 	}
 
 	private float calculateDistance ()
@@ -51,7 +51,7 @@ public class NavigateAnimals : MonoBehaviour
 		}
 	}
 
-	private void MoveJetSki ()
+	private void MoveAlongWaypoints ()
 	{
 		Transform nextWayPoint = transformArray [currentWaypoint];
 		Vector3 relativePos = transform.InverseTransformPoint (new Vector3 (nextWayPoint.position.x, transform.position.y, nextWayPoint.position.z));

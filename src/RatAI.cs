@@ -134,7 +134,7 @@ public class RatAI : MonoBehaviour
                     }
                     if (ratAnim.GetBool(runBoolHash))
                     {
-                        MoveJetSki();
+                        MoveAlongWaypoints();
                     }
                 } else {
                     if (!ratAnim.GetBool(idleBoolHash)) {
@@ -261,7 +261,7 @@ public class RatAI : MonoBehaviour
     /// Drives the rat with a relative forward force each frame, so its speed depends on Rigidbody
     /// drag and mass. LookAt keeps the force aimed at the current waypoint.
     /// </summary>
-    private void MoveJetSki()
+    private void MoveAlongWaypoints()
     {
         Transform targetPoint = transformArray[currentWaypoint];
         Vector3 relativeTarget = transform.InverseTransformPoint(new Vector3(targetPoint.position.x, transform.position.y, targetPoint.position.z));
