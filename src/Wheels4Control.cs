@@ -826,17 +826,17 @@ public class Wheels4Control : MonoBehaviour
 					Vector3 temp = new Vector3 (0, 0, 44 * Time.deltaTime);
 					transform.Translate (temp);
 					if (UserPrefs.currentEpisode == 1 && joyStick.position.y != 0) {
-						// 57.29578 converts radians to degrees. In episode 1 the yaw is -atan2(y,
-						// x), so a stick straight up (x 0, y 1) faces -90 degrees.
-						transform.eulerAngles = new Vector3 (transform.eulerAngles.x,-Mathf.Atan2 (joyStick.position.y, joyStick.position.x) * 57.29578f, transform.eulerAngles.z);
+						// In episode 1 the yaw is -atan2(y, x), so a stick straight up (x 0, y 1) faces
+						// -90 degrees.
+						transform.eulerAngles = new Vector3 (transform.eulerAngles.x,-Mathf.Atan2 (joyStick.position.y, joyStick.position.x) * Mathf.Rad2Deg, transform.eulerAngles.z);
 					} else if (UserPrefs.currentEpisode == 2 && joyStick.position.y != 0) {
 			if (y_rotation == 0) {
 				// The +0.1 on y biases the angle toward forward while whipping. For example, x
 				// 0.5, y 0 gives atan2(0.5, 0.1), about 78.7 degrees, instead of 90.
-				transform.eulerAngles = new Vector3 (transform.eulerAngles.x, Mathf.Atan2 (joyStick.position.x, joyStick.position.y + 0.1f) * 57.29578f, -transform.eulerAngles.z);
+				transform.eulerAngles = new Vector3 (transform.eulerAngles.x, Mathf.Atan2 (joyStick.position.x, joyStick.position.y + 0.1f) * Mathf.Rad2Deg, -transform.eulerAngles.z);
 						}
 			if (y_rotation == 90) {
-				transform.eulerAngles = new Vector3 (transform.eulerAngles.x, Mathf.Atan2 (joyStick.position.y, -joyStick.position.x) * 57.29578f, transform.eulerAngles.z);
+				transform.eulerAngles = new Vector3 (transform.eulerAngles.x, Mathf.Atan2 (joyStick.position.y, -joyStick.position.x) * Mathf.Rad2Deg, transform.eulerAngles.z);
 						}
 					 }
 				}else {
@@ -865,17 +865,17 @@ public class Wheels4Control : MonoBehaviour
 		{
 			GameObject tempCamera = GameObject.FindGameObjectWithTag ("MainCamera");
 		if (UserPrefs.currentEpisode == 1) {
-				transform.eulerAngles = new Vector3 (transform.eulerAngles.x,-Mathf.Atan2 (joyStick.position.y, joyStick.position.x) * 57.29578f, transform.eulerAngles.z);
+				transform.eulerAngles = new Vector3 (transform.eulerAngles.x,-Mathf.Atan2 (joyStick.position.y, joyStick.position.x) * Mathf.Rad2Deg, transform.eulerAngles.z);
 			} else if (UserPrefs.currentEpisode == 2) {
 			if (y_rotation == 0) {
 				// In episode 2 with y_rotation 0, yaw is atan2(x, y). A stick pushed fully right
 				// (x 1, y 0) gives 90 degrees.
-				transform.eulerAngles = new Vector3 (transform.eulerAngles.x, Mathf.Atan2 (joyStick.position.x, joyStick.position.y) * 57.29578f, -transform.eulerAngles.z);
+				transform.eulerAngles = new Vector3 (transform.eulerAngles.x, Mathf.Atan2 (joyStick.position.x, joyStick.position.y) * Mathf.Rad2Deg, -transform.eulerAngles.z);
 						}
 			if (y_rotation == 90) {
 				// With y_rotation 90, yaw is atan2(y, -x), so the same right push gives 180
 				// degrees.
-				transform.eulerAngles = new Vector3 (transform.eulerAngles.x, Mathf.Atan2 (joyStick.position.y, -joyStick.position.x) * 57.29578f, transform.eulerAngles.z);
+				transform.eulerAngles = new Vector3 (transform.eulerAngles.x, Mathf.Atan2 (joyStick.position.y, -joyStick.position.x) * Mathf.Rad2Deg, transform.eulerAngles.z);
 					}
 		}
 
