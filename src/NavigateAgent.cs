@@ -176,7 +176,7 @@ public class NavigateAgent : MonoBehaviour
 		// fighting those moves; camera starts at minFOV.
 		if (UserPrefs.controlType.Equals (1))
 		{
-			Camera.main.fieldOfView = 65;
+			Camera.main.fieldOfView = minFOV;
 			agent.enabled = false;
 		}
 	}
