@@ -103,7 +103,7 @@ public class NavigateAgent : MonoBehaviour
 	private int specialTarget;
 
 	/// <summary>
-	/// Never read or written in the shown code.
+	/// Never read or written.
 	/// </summary>
 	private static Dictionary<String, int> ed;
 
