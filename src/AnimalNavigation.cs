@@ -15,14 +15,14 @@ public class AnimalNavigation : MonoBehaviour
 		{
 			gameObject.GetComponent<Animator> ().SetBool ("isWalk",true);
 			gameObject.GetComponent<Animator> ().SetBool ("isIdle",false);
-			NavMeshAgent navMesh = (NavMeshAgent)GetComponent (typeof(NavMeshAgent));
+			NavMeshAgent navMesh = GetComponent<NavMeshAgent> ();
 			navMesh.SetDestination (initialPosition.transform.position);
 		}
 		else
 		{
 			gameObject.GetComponent<Animator> ().SetBool ("isForwardRun",true);
 			gameObject.GetComponent<Animator> ().SetBool ("isIdle",false);
-			NavMeshAgent navMesh = (NavMeshAgent)GetComponent (typeof(NavMeshAgent));
+			NavMeshAgent navMesh = GetComponent<NavMeshAgent> ();
 			navMesh.SetDestination (initialPosition.transform.position);
 		}
 	}
