@@ -11,7 +11,7 @@ public class AnimalNavigation : MonoBehaviour
 
 	void Start ()
 	{
-		if (checkWalkStatus ()==false)
+		if (checkRunStatus ()==false)
 		{
 			gameObject.GetComponent<Animator> ().SetBool ("isWalk",true);
 			gameObject.GetComponent<Animator> ().SetBool ("isIdle",false);
@@ -35,7 +35,7 @@ public class AnimalNavigation : MonoBehaviour
 	/// True means run: episode 2 level 4, and every episode 3 level but 2. Other episodes always
 	/// walk.
 	/// </summary>
-	private bool checkWalkStatus ()
+	private bool checkRunStatus ()
 	{
 		if (UserPrefs.currentEpisode == 2)
 		{
