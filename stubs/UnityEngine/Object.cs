@@ -170,11 +170,6 @@ namespace UnityEngine
 			return components.OfType<T> ().FirstOrDefault ();
 		}
 
-		public Component GetComponent (Type type)
-		{
-			return components.FirstOrDefault (type.IsInstanceOfType);
-		}
-
 		public T[] GetComponents<T> ()
 		{
 			return components.OfType<T> ().ToArray ();
@@ -287,11 +282,6 @@ namespace UnityEngine
 		public T GetComponent<T> ()
 		{
 			return gameObject.GetComponent<T> ();
-		}
-
-		public Component GetComponent (Type type)
-		{
-			return gameObject.GetComponent (type);
 		}
 
 		public T[] GetComponents<T> ()
