@@ -60,7 +60,6 @@ public class NavigateAnimals : MonoBehaviour
 		// 150.
 		GetComponent<Rigidbody> ().AddTorque (0f, (relativePos.x / relativePos.magnitude) * 150, 0f, ForceMode.VelocityChange);
 		transform.LookAt (transformArray [currentWaypoint].transform);
-		Quaternion lookAtPoint = Quaternion.LookRotation (transformArray [currentWaypoint].transform.position - transform.position);
 		distance = Vector3.Distance (transformArray [currentWaypoint].transform.position, transform.position);
 		// Within 5 units the next waypoint is taken, wrapping to the first after the last.
 		if (distance < 5)
@@ -96,7 +95,6 @@ public class NavigateAnimals : MonoBehaviour
 
 	private void kill ()
 	{
-		Quaternion victoryPosition = Quaternion.Euler (0, 0, 0);
 		Destroy (this.gameObject, 3.5f);
 	}
 }

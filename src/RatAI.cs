@@ -245,9 +245,7 @@ public class RatAI : MonoBehaviour
 
     private float CalculateDistance()
     {
-        float distanceFromPlayer;
-        distanceFromPlayer = Vector3.Distance(player.position, ratTransform.position);
-        return distanceFromPlayer;
+        return Vector3.Distance(player.position, ratTransform.position);
     }
 
     private void CopyTranformsPoints(List<Transform> obj)
@@ -264,10 +262,8 @@ public class RatAI : MonoBehaviour
     private void MoveAlongWaypoints()
     {
         Transform targetPoint = transformArray[currentWaypoint];
-        Vector3 relativeTarget = transform.InverseTransformPoint(new Vector3(targetPoint.position.x, transform.position.y, targetPoint.position.z));
         rb.AddRelativeForce(Vector3.forward * ratSpeed);
-        transform.LookAt(transformArray[currentWaypoint].transform);
-        Quaternion rotationToTarget = Quaternion.LookRotation(transformArray[currentWaypoint].transform.position - transform.position);
+        transform.LookAt(targetPoint);
 
         distance = Vector3.Distance(transformArray[currentWaypoint].transform.position, transform.position);
 
@@ -401,9 +397,7 @@ public class RatAI : MonoBehaviour
 
     private float CalculateDistanceFromDestination()
     {
-        float distancetoFlyFrom;
-        distancetoFlyFrom = Vector3.Distance(Destination.transform.position, ratTransform.position);
-        return distancetoFlyFrom;
+        return Vector3.Distance(Destination.transform.position, ratTransform.position);
     }
     #endregion
 }
