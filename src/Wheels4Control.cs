@@ -814,8 +814,7 @@ public class Wheels4Control : MonoBehaviour
 						Invoke ("setRun", 0.38f);
 					}
 						
-						Vector3 temp = new Vector3 (0, 0, 25.6f * Time.deltaTime);
-					transform.Translate (temp);
+					transform.Translate (new Vector3 (0, 0, 25.6f * Time.deltaTime));
 						boost = false;
 				}else if(Constants.isWhip){
 					if (!boost) {
@@ -823,8 +822,7 @@ public class Wheels4Control : MonoBehaviour
 					}
 					// Whip mode moves at 44 units per second, about 1.7 times the normal joystick
 					// speed.
-					Vector3 temp = new Vector3 (0, 0, 44 * Time.deltaTime);
-					transform.Translate (temp);
+					transform.Translate (new Vector3 (0, 0, 44 * Time.deltaTime));
 					if (UserPrefs.currentEpisode == 1 && joyStick.position.y != 0) {
 						// In episode 1 the yaw is -atan2(y, x), so a stick straight up (x 0, y 1) faces
 						// -90 degrees.
@@ -844,13 +842,11 @@ public class Wheels4Control : MonoBehaviour
 					// delta times walkSpeed times 2 per second.
 					Camera.main.fieldOfView = 35;
 					if (calculatedSpeed > 0.12) {
-						Vector3 temp = new Vector3 (0, 0, (Input.acceleration.y - refVal) * 1f * Constants.walkSpeed * 2f * Time.deltaTime);
-						transform.Translate (temp);
+						transform.Translate (new Vector3 (0, 0, (Input.acceleration.y - refVal) * Constants.walkSpeed * 2f * Time.deltaTime));
 					} else if (calculatedSpeed < -0.02) {
 						// Backward tilt moves at calculatedSpeed times 7 per second. For example,
 						// -0.1 gives -0.7 units per second.
-						Vector3 temp = new Vector3 (0, 0, calculatedSpeed * 1f * 7f * 1f * Time.deltaTime);
-						transform.Translate (temp);
+						transform.Translate (new Vector3 (0, 0, calculatedSpeed * 7f * Time.deltaTime));
 					}
 				
 				}
@@ -863,7 +859,6 @@ public class Wheels4Control : MonoBehaviour
 		/// </summary>
 		void wolfTurn ()
 		{
-			GameObject tempCamera = GameObject.FindGameObjectWithTag ("MainCamera");
 		if (UserPrefs.currentEpisode == 1) {
 				transform.eulerAngles = new Vector3 (transform.eulerAngles.x,-Mathf.Atan2 (joyStick.position.y, joyStick.position.x) * Mathf.Rad2Deg, transform.eulerAngles.z);
 			} else if (UserPrefs.currentEpisode == 2) {
@@ -1041,7 +1036,6 @@ public class Wheels4Control : MonoBehaviour
 	
 		void Jump ()
 		{
-				Vector3 forceTransform = Vector3.zero;
 				jumpState = true;
 				setGravity ();
 				if (SingeltonBase<GameManager>.Instance.GetSoundState() != GameManager.SoundState.NONE) {
@@ -1051,11 +1045,9 @@ public class Wheels4Control : MonoBehaviour
 		
 		void ApplyForce ()
 		{
-				Vector3 forceTransform = Vector3.zero;
-
 				// The upward and forward kick is applied instantly. The ConstantForce is then set
 				// to a very large downward pull that brings the body back down fast.
-				forceTransform = new Vector3 (0, 10.75f, 5.5f);
+				Vector3 forceTransform = new Vector3 (0, 10.75f, 5.5f);
 
 				GetComponent<Rigidbody>().AddRelativeForce (forceTransform, ForceMode.VelocityChange);
 				gameObject.GetComponent<ConstantForce>().force = new Vector3 (0f, -100000f, 0f);
@@ -1246,15 +1238,15 @@ public class Wheels4Control : MonoBehaviour
 		{
 			// The integer Random.Range excludes its upper bound, so the values are 0 to 4 and each
 			// of the five effects has equal odds.
-			int temp = UnityEngine.Random.Range (0, 5);
-			if (temp == 0){
+			int effectIndex = UnityEngine.Random.Range (0, 5);
+			if (effectIndex == 0){
 				Instantiate(attackEffect1, particleSpritePosition.transform.position, Quaternion.identity);
 			}
-			else if (temp == 1) {
+			else if (effectIndex == 1) {
 				Instantiate(attackEffect2, particleSpritePosition.transform.position, Quaternion.identity);
-			}else if (temp == 2) {
+			}else if (effectIndex == 2) {
 				Instantiate(attackEffect3, particleSpritePosition.transform.position, Quaternion.identity);
-			}else if (temp == 3) {
+			}else if (effectIndex == 3) {
 				Instantiate(attackEffect4, particleSpritePosition.transform.position, Quaternion.identity);
 			}else
 				Instantiate(attackEffect5, particleSpritePosition.transform.position, Quaternion.identity);
