@@ -565,6 +565,8 @@ public class NavigateAgent : MonoBehaviour
 						attackCount = 0;
 						Camera.main.GetComponent <CameraMovementController> ().AttackCameraSequence ();
 					}
+					CollisionDetect = true;
+					Invoke ("CheckCollision", 2.5f);
 
 					// stop moving towards target
 					if (agent.enabled)
