@@ -221,7 +221,8 @@ public class Wheels4Control : MonoBehaviour
 				if (Constants.levelType == 1) {
 					isLevelFailOrComplete = true;
 					SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.NONE, GameManager.GameState.CAMERAROTATION);
-					joyStick.enableJoyStick = false;
+					if (joyStick != null)
+						joyStick.enableJoyStick = false;
 					playerAnim.SetBool ("IsIdle", true);
 					playerAnim.SetBool ("InMotion", false);
 					playerAnim.SetBool ("IsRun", false);

@@ -331,11 +331,14 @@ public class WolfTests : SceneTest
 		Assert.Equal (GameManager.GameState.GAMEPLAY, Game.GetCurrentGameState ());
 	}
 
-	[Fact]
-	public void OutsideGameplayTheWolfIdlesBeforeItFindsTheJoystick ()
+	[Theory]
+	[InlineData (GameManager.GameState.MISSIONDESCRIPTION)]
+	[InlineData (GameManager.GameState.TIMEOVER)]
+	public void OutsideGameplayTheWolfIdlesBeforeItFindsTheJoystick (GameManager.GameState state)
 	{
+		Constants.levelType = 1;
 		WolfScene (physicsStep: false);
-		Game.ChangeState (GameManager.GameState.MISSIONDESCRIPTION);
+		Game.ChangeState (state);
 		EngineHost.Step (dt, false);
 		Assert.True (Flag (wolf, "IsIdle"));
 	}
