@@ -62,13 +62,11 @@ public class RatAI : MonoBehaviour
         if (UserPrefs.gameMode == 0) {
             // Random.Range with int arguments excludes the upper bound, so this gives 600 to 799.
             // The hard branch gives 800 to 999.
-            int rSpeed = Random.Range(600, 800);
-            ratSpeed = rSpeed;
-            ratTranslateFactor = rSpeed / casualToEscapeSpeedRatioEasy;
+            ratSpeed = Random.Range(600, 800);
+            ratTranslateFactor = ratSpeed / casualToEscapeSpeedRatioEasy;
         } else {
-            int rSpeed = Random.Range(800, 1000);
-            ratSpeed = rSpeed;
-            ratTranslateFactor = rSpeed / casualToEscapeSpeedRatioHard;
+            ratSpeed = Random.Range(800, 1000);
+            ratTranslateFactor = ratSpeed / casualToEscapeSpeedRatioHard;
         }
 
         // Raised by four per level after the translate factor is set, so only the path force
@@ -370,8 +368,7 @@ public class RatAI : MonoBehaviour
                     NewPathCalled = true;
                 }
                 ratTransform.LookAt(Destination.transform);
-                Vector3 direction = new Vector3(0f, 0f, ratTranslateFactor * Time.deltaTime);
-                transform.Translate(direction);
+                transform.Translate(new Vector3(0f, 0f, ratTranslateFactor * Time.deltaTime));
 
                 if (!ratAnim.GetBool(runBoolHash)) {
                     ratAnim.SetBool(runBoolHash, true);
@@ -382,8 +379,7 @@ public class RatAI : MonoBehaviour
             else {
                 if (!death) {
                     ratTransform.LookAt(Destination.transform);
-                    Vector3 direction = new Vector3(0f, 0f, (ratTranslateFactor / 1.2f) * Time.deltaTime);
-                    transform.Translate(direction);
+                    transform.Translate(new Vector3(0f, 0f, (ratTranslateFactor / 1.2f) * Time.deltaTime));
 
                     if (!ratAnim.GetBool(runBoolHash)) {
                         ratAnim.SetBool(runBoolHash, true);
