@@ -752,13 +752,9 @@ public class Wheels4Control : MonoBehaviour
 					 if(Input.GetAxis("Vertical") > 0.001f) {
 									
 					if (Input.GetAxis("Horizontal") < -0.1) {
-						float leftVal = Input.GetAxis("Horizontal");
-						Vector3 leftAmt = new Vector3 (0, leftVal * 40 * Time.deltaTime, 0);
-						transform.Rotate (leftAmt);
+						transform.Rotate (new Vector3 (0, Input.GetAxis("Horizontal") * 40 * Time.deltaTime, 0));
 					} else if (Input.GetAxis("Horizontal") > 0.1) {
-						float rightVal = Input.GetAxis("Horizontal");
-						Vector3 rightAmt = new Vector3 (0, rightVal * 40 * Time.deltaTime, 0);
-						transform.Rotate (rightAmt);
+						transform.Rotate (new Vector3 (0, Input.GetAxis("Horizontal") * 40 * Time.deltaTime, 0));
 					} 
 				}else if(Input.GetAxis("Horizontal") < -0.1 && !playerAnim.GetBool("IsLeftTurn"))
 				{
