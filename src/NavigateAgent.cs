@@ -734,8 +734,7 @@ public class NavigateAgent : MonoBehaviour
 			// remove the food animals - Set Containers to inactive
 			GameObject[] containerCollection = GameObject.FindGameObjectsWithTag ("eat");
 
-			int index = 0;
-			for (index = 0; index < containerCollection.Length; index++)
+			for (int index = 0; index < containerCollection.Length; index++)
 			{
 				containerCollection [index].SetActive (false);
 			}
