@@ -747,7 +747,7 @@ public class NavigateAgent : MonoBehaviour
 
 	private void surpriseAnimation ()
 	{
-		playerAnimator.SetTrigger("Surprise");
+		playerAnimator.SetTrigger (surpriseTriggerHash);
 	}
 
 	void CheckCollision ()
@@ -770,8 +770,8 @@ public class NavigateAgent : MonoBehaviour
 	{
 		isLevelFailOrComplete = false;
 		isLevelFinished = true;
-		playerAnimator.SetBool ("Idle", true);
-		playerAnimator.SetBool ("Run", false);
+		playerAnimator.SetBool (idleBoolHash, true);
+		playerAnimator.SetBool (runBoolHash, false);
 		playerAnimator.SetBool ("Suprise", false);
 		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.LEVELFAILSOUND, GameManager.GameState.CAMERAROTATION);
 	}
