@@ -18,10 +18,10 @@ public class DestinationSetter : MonoBehaviour
 	private void OnTriggerEnter (Collider collision)
 	{ 	
 		// Idle prey and prey with a disabled agent are not redirected.
-		if (collision.GetComponent<Collider> ().gameObject.tag == "eat" &&!collision.GetComponent<Collider> ().gameObject.GetComponent<Animator> ().GetBool ("isIdle")) {
-			if (collision.GetComponent<Collider> ().gameObject.GetComponent<NavMeshAgent>().enabled)
+		if (collision.gameObject.tag == "eat" &&!collision.gameObject.GetComponent<Animator> ().GetBool ("isIdle")) {
+			if (collision.gameObject.GetComponent<NavMeshAgent>().enabled)
 			{
-				collision.GetComponent<Collider> ().gameObject.GetComponent<NavMeshAgent> ().SetDestination (nextPoint.transform.position);
+				collision.gameObject.GetComponent<NavMeshAgent> ().SetDestination (nextPoint.transform.position);
 			}
 		
 		}
