@@ -44,9 +44,9 @@ public class NavigateAnimals : MonoBehaviour
 		Transform[] transformColletion = obj.GetComponentsInChildren<Transform> ();
 		for (int i = 0; i < transformColletion.Length; i++)
 		{
-			if (transformColletion [i].transform != wayPoint.transform)
+			if (transformColletion [i] != wayPoint.transform)
 			{
-				transformArray.Add (transformColletion [i].transform);
+				transformArray.Add (transformColletion [i]);
 			}
 		}
 	}
@@ -59,8 +59,8 @@ public class NavigateAnimals : MonoBehaviour
 		// Torque scales with the sideways share of the direction to the waypoint, from -150 to
 		// 150.
 		GetComponent<Rigidbody> ().AddTorque (0f, (relativePos.x / relativePos.magnitude) * 150, 0f, ForceMode.VelocityChange);
-		transform.LookAt (transformArray [currentWaypoint].transform);
-		distance = Vector3.Distance (transformArray [currentWaypoint].transform.position, transform.position);
+		transform.LookAt (transformArray [currentWaypoint]);
+		distance = Vector3.Distance (transformArray [currentWaypoint].position, transform.position);
 		// Within 5 units the next waypoint is taken, wrapping to the first after the last.
 		if (distance < 5)
 		{
@@ -81,7 +81,7 @@ public class NavigateAnimals : MonoBehaviour
 			if (SingeltonBase<GameManager>.Instance.GetCurrentGameState () == GameManager.GameState.GAMEPLAY)
 			{
 				Resources.UnloadUnusedAssets ();
-				GameObject.FindGameObjectWithTag ("Player").gameObject.SendMessage ("Attack");
+				GameObject.FindGameObjectWithTag ("Player").SendMessage ("Attack");
 			}
 			if (!GetComponent<Animator> ().GetBool ("IsDeath"))
 			{

@@ -249,7 +249,7 @@ public class RatAI : MonoBehaviour
     private void CopyTranformsPoints(List<Transform> obj)
     {
         for (int i = 0; i < obj.Count; i++) {
-            transformArray.Add(obj[i].transform);
+            transformArray.Add(obj[i]);
         }
     }
 
@@ -263,7 +263,7 @@ public class RatAI : MonoBehaviour
         rb.AddRelativeForce(Vector3.forward * ratSpeed);
         transform.LookAt(targetPoint);
 
-        distance = Vector3.Distance(transformArray[currentWaypoint].transform.position, transform.position);
+        distance = Vector3.Distance(transformArray[currentWaypoint].position, transform.position);
 
         // Three metres is how close the rat must get to count a waypoint as reached. Passing the
         // last waypoint removes the rat, and the 0.2 s delay lets the idle animation begin first.

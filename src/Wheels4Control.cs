@@ -487,7 +487,7 @@ public class Wheels4Control : MonoBehaviour
 		
 		void changeCamState ()
 		{
-				GameObject.FindGameObjectWithTag ("MainCamera").gameObject.SendMessage ("SetLionCamera");
+				GameObject.FindGameObjectWithTag ("MainCamera").SendMessage ("SetLionCamera");
 		}
 		
 		public void LevelComplete ()
