@@ -59,8 +59,8 @@ public class NavigateAnimals : MonoBehaviour
 		// Torque scales with the sideways share of the direction to the waypoint, from -150 to
 		// 150.
 		GetComponent<Rigidbody> ().AddTorque (0f, (relativePos.x / relativePos.magnitude) * 150, 0f, ForceMode.VelocityChange);
-		transform.LookAt (transformArray [currentWaypoint]);
-		distance = Vector3.Distance (transformArray [currentWaypoint].position, transform.position);
+		transform.LookAt (nextWayPoint);
+		distance = Vector3.Distance (nextWayPoint.position, transform.position);
 		// Within 5 units the next waypoint is taken, wrapping to the first after the last.
 		if (distance < 5)
 		{

@@ -263,7 +263,7 @@ public class RatAI : MonoBehaviour
         rb.AddRelativeForce(Vector3.forward * ratSpeed);
         transform.LookAt(targetPoint);
 
-        distance = Vector3.Distance(transformArray[currentWaypoint].position, transform.position);
+        distance = Vector3.Distance(targetPoint.position, transform.position);
 
         // Three metres is how close the rat must get to count a waypoint as reached. Passing the
         // last waypoint removes the rat, and the 0.2 s delay lets the idle animation begin first.
